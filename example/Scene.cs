@@ -141,6 +141,7 @@ public static class Scene
         ui.levelComplete.txtScore = Label("Score", ui.levelComplete.gameObject);
         ui.levelComplete.txtLevel = Label("Level", ui.levelComplete.gameObject);
         ui.levelComplete.lblNewHighscore = Label("NewHighscore", ui.levelComplete.gameObject, "New high score!").gameObject;
+        ui.levelComplete.lblNewHighscore.SetActive(false);
 
         var keepPlaying = ui.keepPlayingScreen = Add("KeepPlaying", canvas, false).AddComponent<KeepPlayingScreen>();
         keepPlaying.txtScore = Label("Score", keepPlaying.gameObject);

@@ -172,6 +172,7 @@ public class JobTests
         Get(Platform(0, 2)).GetComponent<Platform>().bonus.SetActive(true);
         Do($"trigger Ball \"{Platform(0, 2)}/Bonus\"", "wait 0.1");
         Assert.Equal("1", Text("Canvas/HUD/Score"));
+        Assert.Equal("+1", Text("Canvas/Points/PointAnimation(Clone)/Text"));
         Assert.Equal(70, Get("Canvas/Points/PointAnimation(Clone)/Text").GetComponent<Text>().fontSize);
         Assert.Equal("1", Text("Canvas/Stars/Count"));
         Assert.Equal(1, PlayerPrefs.GetInt("stars"));
@@ -244,6 +245,10 @@ public class JobTests
         Die(3);
         Assert.Null(Get("Canvas/KeepPlaying"));
         Assert.NotNull(Get("Canvas/Menu"));
+        Play();
+        Pass(1);
+        Die(2);
+        Assert.NotNull(Get("Canvas/KeepPlaying"));
     }
 
     [Fact]
@@ -315,7 +320,9 @@ public class JobTests
     {
         if (highScore > 0) PlayerPrefs.SetInt("highscore", highScore);
         Play();
-        var log = string.Concat(Enumerable.Range(0, 10).Select(Pass));
+        Pass(0);
+        Do("wait 0.2");
+        var log = string.Concat(Enumerable.Range(1, 9).Select(Pass));
         Assert.Contains("GameAnalytics: Complete win_level 1", log);
         Do("wait 1.4");
         Assert.Null(Get("Canvas/LevelComplete"));
