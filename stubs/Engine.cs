@@ -174,7 +174,7 @@ namespace UnityEngine
     {
         public static readonly List<GameObject> all = new List<GameObject>();
         internal static readonly List<Routine> routines = new List<Routine>();
-        static readonly List<(float, Object, Action)> timers = new List<(float, Object, Action)>();
+        static readonly List<Timer> timers = new List<Timer>();
         static bool loading;
 
         internal class Routine
@@ -190,7 +190,15 @@ namespace UnityEngine
             }
         }
 
-        internal static void After(float seconds, Object owner, Action action) => timers.Add((seconds, owner, action));
+        class Timer
+        {
+            public float left;
+            public Object owner;
+            public Action action;
+        }
+
+        internal static void After(float seconds, Object owner, Action action) =>
+            timers.Add(new Timer { left = seconds, owner = owner, action = action });
 
         internal static void Wake(GameObject g)
         {
@@ -291,11 +299,7 @@ namespace UnityEngine
             foreach (var b in scripts) if (b.on && !b.started) { b.started = true; b.Call("Start"); }
             Each(scripts, "Update");
             foreach (var t in timers.ToArray())
-            {
-                timers.Remove(t);
-                if (t.Item1 - dt > 0) timers.Add((t.Item1 - dt, t.Item2, t.Item3));
-                else if (t.Item2 != null) t.Item3();
-            }
+                if ((t.left -= dt) <= 0 && timers.Remove(t) && t.owner != null) t.action();
             foreach (var r in due) if (routines.Contains(r) && (r.wait -= dt) <= 0) r.Step();
             DG.Tweening.DOTween.Tick(dt);
             Each(scripts, "LateUpdate");
