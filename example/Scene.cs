@@ -25,10 +25,7 @@ public static class Scene
 
     static Image Picture(string name, GameObject parent) => Add(name, parent).AddComponent<Image>();
 
-    static Color[] Colors(params string[] html) => System.Array.ConvertAll(html, h => {
-        ColorUtility.TryParseHtmlString(h, out var c);
-        return c;
-    });
+    static Color[] Colors(ColorHelper helper, params string[] html) => System.Array.ConvertAll(html, helper.HTMLToColor);
 
     public static void Build()
     {
@@ -112,14 +109,14 @@ public static class Scene
 
         var manager = Add("GameManager");
         var colors = manager.AddComponent<ColorHelper>();
-        colors.colors = Colors("#E74C3C", "#3498DB", "#2ECC71", "#F1C40F", "#9B59B6");
-        colors.backgroundColors = Colors("#1ABC9C", "#34495E", "#8E44AD", "#2C3E50", "#D35400", "#16A085", "#7F8C8D");
-        colors.enemyColors = Colors("#C0392B", "#E67E22");
-        colors.okColors = Colors("#2ECC71", "#27AE60", "#3498DB", "#2980B9", "#1ABC9C", "#16A085", "#9B59B6");
-        colors.loseColors = Colors("#E74C3C", "#C0392B", "#E74C3C", "#C0392B", "#E74C3C", "#C0392B", "#E74C3C");
+        colors.colors = Colors(colors, "#E74C3C", "#3498DB", "#2ECC71", "#F1C40F", "#9B59B6");
+        colors.backgroundColors = Colors(colors, "#1ABC9C", "#34495E", "#8E44AD", "#2C3E50", "#D35400", "#16A085", "#7F8C8D");
+        colors.enemyColors = Colors(colors, "#C0392B", "#E67E22");
+        colors.okColors = Colors(colors, "#2ECC71", "#27AE60", "#3498DB", "#2980B9", "#1ABC9C", "#16A085", "#9B59B6");
+        colors.loseColors = Colors(colors, "#E74C3C", "#C0392B", "#E74C3C", "#C0392B", "#E74C3C", "#C0392B", "#E74C3C");
         colors.material0 = new Material();
         colors.material1 = new Material();
-        colors.material2 = new Material { color = Colors("#F1C40F")[0] };
+        colors.material2 = new Material { color = colors.HTMLToColor("#F1C40F") };
         manager.AddComponent<GameData>();
         var unityAds = manager.AddComponent<UnityAds>();
         unityAds.interstitialFrequency = 2;
