@@ -263,15 +263,18 @@ namespace UnityEngine
             g.dead = true;
             foreach (var c in g.comps) c.dead = true;
             foreach (var b in g.comps.OfType<MonoBehaviour>()) b.on = false;
-            routines.RemoveAll(r => r.owner.dead);
             foreach (var t in g.transform.children) Kill(t.gameObject, false);
-            if (detach) { g.transform.SetParent(null); all.RemoveAll(o => o.dead); }
+            if (!detach) return;
+            g.transform.SetParent(null);
+            all.RemoveAll(o => o.dead);
+            routines.RemoveAll(r => r.owner.dead);
         }
 
         public static void Load(Action build)
         {
             foreach (var g in all) Kill(g, false);
             all.Clear();
+            routines.Clear();
             timers.Clear();
             DG.Tweening.DOTween.tweens.Clear();
             loading = true;
