@@ -12,19 +12,16 @@ public class Platform : MonoBehaviour
 
         if(value == 0)
         {
-            Material tempMat = GetComponent<Renderer>().material;
-            tempMat = ColorHelper.Instance.material0;
+            Material tempMat = ColorHelper.Instance.material0;
             GetComponent<Renderer>().material = tempMat;
         }
         else if(value == 1)
         {
-            Material tempMat = GetComponent<Renderer>().material;
-            tempMat = ColorHelper.Instance.material1;
+            Material tempMat = ColorHelper.Instance.material1;
             GetComponent<Renderer>().material = tempMat;
         }else if (value == 2)
         {
-            Material tempMat = GetComponent<Renderer>().material;
-            tempMat = ColorHelper.Instance.material2;
+            Material tempMat = ColorHelper.Instance.material2;
             GetComponent<Renderer>().material = tempMat;
         }
     }
