@@ -12,17 +12,14 @@ public class Platform : MonoBehaviour
 
         if(value == 0)
         {
-            Material tempMat = ColorHelper.Instance.material0;
-            GetComponent<Renderer>().material = tempMat;
+            GetComponent<Renderer>().material = ColorHelper.Instance.material0;
         }
         else if(value == 1)
         {
-            Material tempMat = ColorHelper.Instance.material1;
-            GetComponent<Renderer>().material = tempMat;
+            GetComponent<Renderer>().material = ColorHelper.Instance.material1;
         }else if (value == 2)
         {
-            Material tempMat = ColorHelper.Instance.material2;
-            GetComponent<Renderer>().material = tempMat;
+            GetComponent<Renderer>().material = ColorHelper.Instance.material2;
         }
     }
 
