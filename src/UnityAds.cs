@@ -44,8 +44,7 @@ public class UnityAds : MonoBehaviour
 			yield return new WaitForSeconds(0.25f);
 		}
 
-		ShowAdPlacementContent ad = null;
-		ad = Monetization.GetPlacementContent(interstitialPlacement) as ShowAdPlacementContent;
+		ShowAdPlacementContent ad = Monetization.GetPlacementContent(interstitialPlacement) as ShowAdPlacementContent;
 
 		if (ad != null)
 		{
@@ -75,8 +74,7 @@ public class UnityAds : MonoBehaviour
 			yield return null;
 		}
 
-		ShowAdPlacementContent ad = null;
-		ad = Monetization.GetPlacementContent(rewardedPlacementId) as ShowAdPlacementContent;
+		ShowAdPlacementContent ad = Monetization.GetPlacementContent(rewardedPlacementId) as ShowAdPlacementContent;
 
 
 		if (ad != null)
