@@ -30,7 +30,7 @@ public class KeepPlayingScreen : MonoBehaviour {
         // Runs to -0.2 so "0" shows briefly. The fill falls from 1 to 0 over 5 s, e.g. 2.5 s left
         // gives 0.5.
         while(waitTime > -0.2f) {
-            buttonProgress.fillAmount = 1f * waitTime / 5f;
+            buttonProgress.fillAmount = waitTime / 5f;
             waitTime -= Time.deltaTime;
 
             if(waitTime > 4) {
