@@ -59,14 +59,13 @@ public class Level : MonoBehaviour
             walls[i] = Instantiate(wallPrefab, new Vector3(0, lastWallY,0 ), quaternion, wallsParent.transform);
             walls[i].name = "Wall " + i;
             lastWallY -= 5.44f; //instanceHeight
-            quaternion = Quaternion.Euler(0, -15, 0);
 
             GameObject secParent = Instantiate(sectionPrefab, walls[i].transform);
             secParent.transform.rotation = Quaternion.Euler(0, -15, 0);
             secParent.transform.localPosition = new Vector3(0, 0, 1);
             secParent.name = "Section " + i;
 
-            secParent.GetComponent<Section>().Init((i==0) ? true:false);
+            secParent.GetComponent<Section>().Init(i == 0);
             walls[i].GetComponent<Wall>().section = secParent.GetComponent<Section>();
         }
 
@@ -97,7 +96,7 @@ public class Level : MonoBehaviour
 
             walls[i].transform.localPosition = new Vector3(0, lastWallY, 0);
             lastWallY -= 5.44f;
-            walls[i].GetComponent<Wall>().section.GetComponent<Section>().Init((i == 0) ? true : false);
+            walls[i].GetComponent<Wall>().section.Init(i == 0);
 
         }
 
@@ -110,12 +109,11 @@ public class Level : MonoBehaviour
     }
     public void Rotate(float posX, float offset)
     {
-        Vector3 _quaternion = new Vector3();
-        _quaternion = transform.rotation.eulerAngles;
-        _quaternion.y = posX + offset;
+        Vector3 eulerAngles = transform.rotation.eulerAngles;
+        eulerAngles.y = posX + offset;
 
-        if (Mathf.Abs(Quaternion.Euler(new Vector3(0, _quaternion.y, 0)).y) < 0.55f)
-            transform.rotation = Quaternion.Euler(new Vector3(0, _quaternion.y, 0));
+        if (Mathf.Abs(Quaternion.Euler(new Vector3(0, eulerAngles.y, 0)).y) < 0.55f)
+            transform.rotation = Quaternion.Euler(new Vector3(0, eulerAngles.y, 0));
     }
 
     public void OnSpawn(Collision other)
